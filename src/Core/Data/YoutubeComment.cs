@@ -253,13 +253,14 @@ namespace QuaveTix.Core.Data
     {
         /// <summary>
         /// Only the comment text has its quotes doubled; the other fields are written inside quotes
-        /// unchanged. The second column holds YoutubeVideo under the header "Channel Url".
+        /// unchanged. The third column holds YoutubeVideo under the header "Channel Url", in the
+        /// column order that ImportCSV reads.
         /// </summary>
         public void ExportCSV(string filename,bool Selected=false)
         {
             StreamWriter sw = new StreamWriter(filename);
 
-            sw.WriteLine("Comment,Channel Url,Username,Password,Status");
+            sw.WriteLine("Comment,CommentID,Channel Url,Username,Password,Status");
 
             IEnumerable<CommentItem> comments = this;
             if (Selected)
@@ -269,8 +270,8 @@ namespace QuaveTix.Core.Data
 
             foreach (var item in comments)
             {
-                sw.WriteLine("\"{0}\",\"{1}\",\"{2}\",\"{3}\",\"{4}\"",
-                    item.Comment.Replace("\"", "\"\""),item.YoutubeVideo,item.Username,item.Password,item.Status);
+                sw.WriteLine("\"{0}\",\"{1}\",\"{2}\",\"{3}\",\"{4}\",\"{5}\"",
+                    item.Comment.Replace("\"", "\"\""),item.CommentID,item.YoutubeVideo,item.Username,item.Password,item.Status);
             }
 
             sw.Close();

@@ -12,7 +12,6 @@ using System.Windows.Media;
 using GlobalHelper;
 using GlobalHelper.Collection;
 using GlobalHelper.Converters;
-using GlobalHelper.Network;
 
 namespace QuaveTix.Core.Data
 {

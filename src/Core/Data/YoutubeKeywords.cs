@@ -17,8 +17,6 @@ using GenericParsing;
 using GlobalHelper;
 using GlobalHelper.Collection;
 using GlobalHelper.Converters;
-using GlobalHelper.DedupEngines;
-using GlobalHelper.Google;
 
 namespace QuaveTix.Core.Data
 {

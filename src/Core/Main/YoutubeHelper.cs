@@ -21,7 +21,6 @@ using System.Xml.Linq;
 using System.Xml.XPath;
 using GlobalHelper;
 using GlobalHelper.HttpClient;
-using Google.GData.Client;
 using Newtonsoft.Json.Linq;
 using System.Text.RegularExpressions;
 using GlobalHelper.SearchHelper;

@@ -117,7 +117,7 @@ namespace QuaveTix.Core.Main
                 // trimmed form is a key in YoutubeCategories.Categories.
                 if (!string.IsNullOrEmpty(Video.Category))
                     if (YoutubeCategories.Categories.ContainsKey(Video.Category.Trim()) == true)
-                        cateogory = YoutubeCategories.Categories[Video.Category];
+                        cateogory = YoutubeCategories.Categories[Video.Category.Trim()];
 
                 FileInfo file = new FileInfo(Video.VideoFile);
                 string json = "";
