@@ -37,14 +37,12 @@ namespace GlobalHelper.MultiThreading
 
         /// <summary>
         /// Queues the items and starts as many workers as maxThreads, or fewer when there are fewer
-        /// items. Throws while a run is going on.
+        /// items.
         /// </summary>
         public void StartProcessing(IEnumerable<T> items, int maxThreads)
         {
             lock (Queue)
             {
-                if (Running)
-                    throw new Exception("Please wait while processing is running");
                 Queue.Clear();
                 AddToQueue(items);
                 int threads = Math.Min(maxThreads, Queue.Count);

@@ -229,8 +229,8 @@ class Handler(BaseHTTPRequestHandler):
         upload_id = self.query.get("upload_id")
         with lock:
             upload = uploads.get(upload_id)
-        if upload is None:
-            return self.json_reply(404, {"errorMessage": "Unknown upload session"})
+        if upload is None or upload["events"] != ["select", "start"]:
+            return self.json_reply(404, {"errorMessage": "Unknown upload session, or its select and start events missing"})
         if len(self.body) != upload["size"]:
             return self.json_reply(400, rupio_status(upload_id, "OPEN", {"name": "file", "status": "FAILED"},
                                                      {"errorMessage": f"Got {len(self.body)} bytes of {upload['size']}"}))
