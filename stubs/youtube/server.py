@@ -100,7 +100,7 @@ class Handler(BaseHTTPRequestHandler):
         cookie = SimpleCookie(self.headers.get("Cookie", ""))
         with lock:
             self.session = sessions.get(cookie["SID"].value) if "SID" in cookie else None
-        name = {
+        handler = {
             ("GET", "accounts.google.com", "/ServiceLogin"): self.sign_in_form,
             ("POST", "accounts.google.com", "/ServiceLoginAuth"): self.sign_in,
             ("GET", "www.youtube.com", "/signin"): self.youtube_sign_in,
@@ -112,8 +112,8 @@ class Handler(BaseHTTPRequestHandler):
             ("OPTIONS", "upload.youtube.com", "/upload/rupio"): self.preflight,
             ("POST", "upload.youtube.com", "/upload/rupio"): self.upload_file,
         }.get((method, host, url.path))
-        if name:
-            name()
+        if handler:
+            handler()
         elif method == "GET" and host == "gdata.youtube.com" and url.path.startswith("/feeds/api/videos/"):
             self.video_entry(url.path.rsplit("/", 1)[1])
         else:
