@@ -94,7 +94,7 @@ namespace QuaveTix.Controls
                     // The header flag comes from a hidden checkbox that starts checked.
                     bool first = (bool)this.cbFirstRawHeader.IsChecked;
 
-                    Channels.LoadFile(this.txtProfilesFile.Text, first);
+                    Channels.LoadFile(this.txtProfilesFile.Text, sep, first);
                     
                 }
                 else if (rbEnterAccounts.IsChecked == true && rbEnterAccounts.IsChecked!=null)

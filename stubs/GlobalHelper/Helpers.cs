@@ -82,14 +82,14 @@ namespace GlobalHelper
     public static class CSVHelper
     {
         /// <summary>
-        /// Splits one CSV line: quoted fields may hold commas, and doubled quotes inside them are
-        /// undone. A blank line gives no fields.
+        /// Splits one CSV line on the separator, a comma unless given: quoted fields may hold it,
+        /// and doubled quotes inside them are undone. A blank line gives no fields.
         /// </summary>
-        public static string[] SplitCSV(string line)
+        public static string[] SplitCSV(string line, string separator = ",")
         {
             using (var parser = new TextFieldParser(new StringReader(line ?? "")))
             {
-                parser.SetDelimiters(",");
+                parser.SetDelimiters(separator);
                 parser.HasFieldsEnclosedInQuotes = true;
                 return parser.ReadFields() ?? new string[0];
             }
