@@ -258,23 +258,24 @@ namespace QuaveTix.Core.Data
         /// </summary>
         public void ExportCSV(string filename,bool Selected=false)
         {
-            StreamWriter sw = new StreamWriter(filename);
-
-            sw.WriteLine("Comment,CommentID,Channel Url,Username,Password,Status");
-
-            IEnumerable<CommentItem> comments = this;
-            if (Selected)
+            using (StreamWriter sw = new StreamWriter(filename))
             {
-                comments = this.Where(s => s.IsChecked);
-            }
+                sw.WriteLine("Comment,CommentID,Channel Url,Username,Password,Status");
 
-            foreach (var item in comments)
-            {
-                sw.WriteLine("\"{0}\",\"{1}\",\"{2}\",\"{3}\",\"{4}\",\"{5}\"",
-                    item.Comment.Replace("\"", "\"\""),item.CommentID,item.YoutubeVideo,item.Username,item.Password,item.Status);
-            }
+                IEnumerable<CommentItem> comments = this;
+                if (Selected)
+                {
+                    comments = this.Where(s => s.IsChecked);
+                }
 
-            sw.Close();
+                foreach (var item in comments)
+                {
+                    sw.WriteLine("\"{0}\",\"{1}\",\"{2}\",\"{3}\",\"{4}\",\"{5}\"",
+                        item.Comment.Replace("\"", "\"\""),item.CommentID,item.YoutubeVideo,item.Username,item.Password,item.Status);
+                }
+
+                sw.Close();
+            }
         }
         /// <summary>
         /// The first line is always skipped as a header. A later line with fewer than five fields

@@ -45,6 +45,7 @@ namespace QuaveTix.Core.Data
         /// <summary>
         /// Volumes pass through ValueFormatter, which the list's ImportCSV reverses with
         /// ConvertBack. The first-page flag becomes Yes/No text through BooleanToYesNoConverter.
+        /// Quotes in the keyword are doubled, so the row reads back as written.
         /// </summary>
         public string GetCSVLine()
         {
@@ -52,7 +53,7 @@ namespace QuaveTix.Core.Data
             BooleanToYesNoConverter btyn = new BooleanToYesNoConverter();
 
             string line = string.Format("\"{0}\",\"{1}\",\"{2}\",\"{3}\",\"{4}\",\"{5}\",\"{6}\"",
-                Name, Words, Characters,vf.Convert(BroadMonthlySearches),vf.Convert(PhraseMonthlySearches),
+                Name.Replace("\"", "\"\""), Words, Characters,vf.Convert(BroadMonthlySearches),vf.Convert(PhraseMonthlySearches),
                 vf.Convert(ExactMonthlySearches),btyn.Convert(VideoOnFirstPage,typeof(bool),null,null));
             
             return line;
@@ -108,7 +109,7 @@ namespace QuaveTix.Core.Data
                 OnPropertyChanged("Name");
                 OnPropertyChanged("Characters");
                 // Words is recounted from the combined Name, so a prefix already set is counted.
-                // Later prefix or suffix changes raise Name but do not recount Words.
+                // Later prefix or suffix changes recount it too.
                 Words = WordCounting.CountWords(Name);
             }
         }
@@ -172,7 +173,7 @@ namespace QuaveTix.Core.Data
             get
             {
                 // Computed from Name on each read, so it includes the prefix, the suffix and their
-                // joining spaces. The Name setter raises its change notification.
+                // joining spaces. The Name, prefix and suffix setters raise its change notification.
                 return Name.Length;
             }
         }
@@ -183,7 +184,7 @@ namespace QuaveTix.Core.Data
         {
             get { return _AddToEndText; }
             // Raising Name makes bound views re-read the combined text that this value is part of.
-            set { _AddToEndText = value; OnPropertyChanged("AddToEndText"); OnPropertyChanged("Name"); }
+            set { _AddToEndText = value; OnPropertyChanged("AddToEndText"); OnPropertyChanged("Name"); OnPropertyChanged("Characters"); Words = WordCounting.CountWords(Name); }
         }
 
 
@@ -192,7 +193,7 @@ namespace QuaveTix.Core.Data
         public string AddToBeginningText
         {
             get { return _AddToBeginningText; }
-            set { _AddToBeginningText = value; OnPropertyChanged("AddToBeginningText"); OnPropertyChanged("Name"); }
+            set { _AddToBeginningText = value; OnPropertyChanged("AddToBeginningText"); OnPropertyChanged("Name"); OnPropertyChanged("Characters"); Words = WordCounting.CountWords(Name); }
         }
 
         /// <summary>
