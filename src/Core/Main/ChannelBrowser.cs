@@ -124,6 +124,9 @@ namespace QuaveTix.Core.Main
 
                 YoutubeHelper yh = new YoutubeHelper();
 
+                // Cleared first, as in FindFirst, so a page that fails to parse is reported
+                // instead of leaving the previous page in Results.
+                this.Results = null;
                 try
                 {
                     // The page replaces Results rather than being appended to it.

@@ -450,7 +450,8 @@ namespace QuaveTix.Core.Main
         /// Throws if a job is already running or if the list is empty. Starts as many threads as
         /// the smaller of maxThread and the number of keywords: with 3 keywords and maxThread 10,
         /// only 3 threads start. When maxThread is zero, no thread starts, Running stays false and
-        /// TaskCompletedEvent never fires.
+        /// TaskCompletedEvent never fires. Country and Language are kept for every request of the
+        /// job, and an empty Language asks for English.
         /// </summary>
         public void StartScrapingYoutubeKeywods(List<string> Kd, string Country, string Language, int maxThread)
         {
@@ -462,6 +463,8 @@ namespace QuaveTix.Core.Main
                 throw new Exception("No Keyword found");
 
             Threads.Clear();
+            this.Country = Country;
+            this.Language = Language;
             KeywordQueue.Clear();
             foreach (string s in Kd)
             {
@@ -506,6 +509,8 @@ namespace QuaveTix.Core.Main
                     int count;
                     lock (KeywordQueue)
                     {
+                        if (KeywordQueue.Count == 0)
+                            break;
                         keyword = KeywordQueue.Dequeue();
                         count = KeywordQueue.Count;
                     }
@@ -519,7 +524,8 @@ namespace QuaveTix.Core.Main
                         break;
                     }
                     FormFieldCollection post = new FormFieldCollection();
-                    post.Add("lang", "en");
+                    post.Add("country", Country);
+                    post.Add("lang", string.IsNullOrEmpty(Language) ? "en" : Language);
                     post.Add("query", keyword);
                     // A seed that looks like a video link, because it contains youtube.com or ?v=
                     // in any case, asks for keywords taken from that video's insight. Any other
@@ -576,12 +582,11 @@ namespace QuaveTix.Core.Main
                                 // null broad and a phrase of 120.
                                 long? broad = (long?)num["broad"];
                                 kk.BroadMonthlySearches = broad == 0 ? null : broad;
-                                // Phrase and exact use a non-nullable cast. An entry lacking
-                                // either value throws, and the keyword is dropped, while a missing
-                                // broad value only becomes null.
-                                long? phrase = (long)num["phrase"];
+                                // A missing phrase or exact value becomes null, like a missing
+                                // broad value.
+                                long? phrase = (long?)num["phrase"];
                                 kk.PhraseMonthlySearches = phrase == 0 ? null : phrase;
-                                long? exact = (long)num["exact"];
+                                long? exact = (long?)num["exact"];
                                 kk.ExactMonthlySearches = exact == 0 ? null : exact;
                                 Keywords.Add(kk);
                             }
@@ -608,7 +613,7 @@ namespace QuaveTix.Core.Main
                 lock (Threads)
                 {
                     Threads.Remove(Thread.CurrentThread);
-                    OnNotify(KeywordQueue.Count + "" + Threads.Count + " Keywords Left");
+                    OnNotify((KeywordQueue.Count + Threads.Count) + " Keywords Left");
                     if (Threads.Count == 0)
                     {
                         Running = false;
@@ -825,6 +830,8 @@ namespace QuaveTix.Core.Main
                     int count;
                     lock (CheckerKeywords)
                     {
+                        if (CheckerKeywords.Count == 0)
+                            break;
                         kw = CheckerKeywords.Dequeue();
                         count = CheckerKeywords.Count;
                     }
@@ -861,7 +868,7 @@ namespace QuaveTix.Core.Main
                 lock (Threads)
                 {
                     Threads.Remove(Thread.CurrentThread);
-                    OnNotify(KeywordQueue.Count + "" + Threads.Count + " Keywords Left");
+                    OnNotify((CheckerKeywords.Count + Threads.Count) + " Keywords Left");
                     if (Threads.Count == 0)
                     {
                         Running = false;
@@ -899,6 +906,8 @@ namespace QuaveTix.Core.Main
                     int count;
                     lock (CheckerKeywords)
                     {
+                        if (CheckerKeywords.Count == 0)
+                            break;
                         kw = CheckerKeywords.Dequeue();
                         count = CheckerKeywords.Count;
                     }
@@ -931,7 +940,7 @@ namespace QuaveTix.Core.Main
                 lock (Threads)
                 {
                     Threads.Remove(Thread.CurrentThread);
-                    OnNotify(KeywordQueue.Count + "" + Threads.Count + " Keywords Left");
+                    OnNotify((CheckerKeywords.Count + Threads.Count) + " Keywords Left");
                     if (Threads.Count == 0)
                     {
                         Running = false;
@@ -997,6 +1006,8 @@ namespace QuaveTix.Core.Main
                     int count;
                     lock (UploaderQueue)
                     {
+                        if (UploaderQueue.Count == 0)
+                            break;
                         uploader = UploaderQueue.Dequeue();
                         count = UploaderQueue.Count;
                     }
@@ -1055,17 +1066,20 @@ namespace QuaveTix.Core.Main
             }
             finally
             {
-                // Removes this thread. The thread that leaves the list empty clears Running and
-                // raises the completion event.
-                Threads.Remove(Thread.CurrentThread);
-                OnNotify(KeywordQueue.Count + "" + Threads.Count + " Keywords Left");
-                if (Threads.Count == 0)
+                // Removes this thread while holding the lock on Threads. The thread that leaves
+                // the list empty clears Running and raises the completion event.
+                lock (Threads)
                 {
-                    Running = false;
-                    OnNotify("Task Completed");
-                    if (TaskCompletedEvent != null)
+                    Threads.Remove(Thread.CurrentThread);
+                    OnNotify((UploaderQueue.Count + Threads.Count) + " Keywords Left");
+                    if (Threads.Count == 0)
                     {
-                        TaskCompletedEvent(LastException);
+                        Running = false;
+                        OnNotify("Task Completed");
+                        if (TaskCompletedEvent != null)
+                        {
+                            TaskCompletedEvent(LastException);
+                        }
                     }
                 }
             }
@@ -1093,6 +1107,8 @@ namespace QuaveTix.Core.Main
                     int count;
                     lock (CheckerKeywords)
                     {
+                        if (CheckerKeywords.Count == 0)
+                            break;
                         kw = CheckerKeywords.Dequeue();
                         count = CheckerKeywords.Count;
                     }
@@ -1139,7 +1155,7 @@ namespace QuaveTix.Core.Main
                 lock (Threads)
                 {
                     Threads.Remove(Thread.CurrentThread);
-                    OnNotify(KeywordQueue.Count + "" + Threads.Count + " Keywords Left");
+                    OnNotify((CheckerKeywords.Count + Threads.Count) + " Keywords Left");
                     if (Threads.Count == 0)
                     {
                         Running = false;
@@ -1180,6 +1196,8 @@ namespace QuaveTix.Core.Main
                     int count;
                     lock (UploaderQueue)
                     {
+                        if (UploaderQueue.Count == 0)
+                            break;
                         uploader = UploaderQueue.Dequeue();
                         count = UploaderQueue.Count;
                     }
@@ -1206,15 +1224,18 @@ namespace QuaveTix.Core.Main
             }
             finally
             {
-                Threads.Remove(Thread.CurrentThread);
-                OnNotify(KeywordQueue.Count + "" + Threads.Count + " Keywords Left");
-                if (Threads.Count == 0)
+                lock (Threads)
                 {
-                    Running = false;
-                    OnNotify("Task Completed");
-                    if (TaskCompletedEvent != null)
+                    Threads.Remove(Thread.CurrentThread);
+                    OnNotify((UploaderQueue.Count + Threads.Count) + " Keywords Left");
+                    if (Threads.Count == 0)
                     {
-                        TaskCompletedEvent(LastException);
+                        Running = false;
+                        OnNotify("Task Completed");
+                        if (TaskCompletedEvent != null)
+                        {
+                            TaskCompletedEvent(LastException);
+                        }
                     }
                 }
             }
@@ -1617,7 +1638,7 @@ namespace QuaveTix.Core.Main
                     catch { }
                 }
 
-                var keywords = group["media$keywords"];
+                var keywords = group?["media$keywords"];
                 if (keywords != null)
                 {
                     try
@@ -1629,7 +1650,7 @@ namespace QuaveTix.Core.Main
                     catch { }
                 }
 
-                var duration = group["yt$duration"];
+                var duration = group?["yt$duration"];
                 if (duration != null)
                 {
                     try
@@ -1668,7 +1689,7 @@ namespace QuaveTix.Core.Main
                 for (int i = 0; i < parts.Length; i++)
                 {
                     var s = parts[i].ToLower();
-                    if (s == "v" || s == "embed" || s == "be")
+                    if ((s == "v" || s == "embed" || s == "be") && i + 1 < parts.Length)
                     {
                         videoId = parts[i + 1];
                         break;

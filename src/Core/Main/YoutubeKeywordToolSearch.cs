@@ -22,9 +22,10 @@ namespace QuaveTix.Core.Main
     {
         /// <summary>
         /// Created on first read, so callers never see null; StartGettingKeywordDetails clears it
-        /// only when a new run starts.
+        /// only when a new run starts. The worker threads add to it under AllKeywordsLock.
         /// </summary>
         private YoutubeKeywords _AllKeywords;
+        private readonly object AllKeywordsLock = new object();
         public YoutubeKeywords AllKeywords
         {
             get
@@ -150,13 +151,14 @@ namespace QuaveTix.Core.Main
                             
 
 
-                            // A count of zero is stored as null, so it reads as "not available":
-                            // for example broad 0 becomes null, while broad 1200 stays 1200.
+                            // A count of zero or a missing count is stored as null, so it reads as
+                            // "not available": for example broad 0 becomes null, while broad 1200
+                            // stays 1200.
                             long? AverageMonthly = (long?)d2["broad"];
                             key.BroadMonthlySearches = (AverageMonthly == 0 && AverageMonthly.HasValue) ? null : AverageMonthly;
-                            AverageMonthly = (long)d2["phrase"];
+                            AverageMonthly = (long?)d2["phrase"];
                             key.PhraseMonthlySearches = (AverageMonthly == 0 && AverageMonthly.HasValue) ? null : AverageMonthly;
-                            AverageMonthly = (long)d2["exact"];
+                            AverageMonthly = (long?)d2["exact"];
                             key.ExactMonthlySearches = (AverageMonthly == 0 && AverageMonthly.HasValue) ? null : AverageMonthly;
 
                             
@@ -194,7 +196,8 @@ namespace QuaveTix.Core.Main
 
                 // The shared collection grows across every processed item in a run, while r holds
                 // just this item's keywords.
-                this.AllKeywords.AddRange(r);
+                lock (AllKeywordsLock)
+                    this.AllKeywords.AddRange(r);
                 return r;
             }
             catch (Exception ex)

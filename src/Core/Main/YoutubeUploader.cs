@@ -13,6 +13,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using GlobalHelper.Controls;
 using GlobalHelper.MultiThreading;
@@ -26,7 +27,8 @@ namespace QuaveTix.Core.Main
     {
         /// <summary>
         /// Items currently inside UploadVideo: each is added at its start, removed in its finally
-        /// block, and drained by Stop.
+        /// block, and drained by Stop, all under a lock on the list, since every worker thread
+        /// changes it.
         /// </summary>
         private List<YoutubeUploadItem> InProgress = new List<YoutubeUploadItem>();
         public YoutubeUploader(GlobalHelper.IProgressStatus progress) : base(progress)
@@ -46,7 +48,8 @@ namespace QuaveTix.Core.Main
             // below, so no exception leaves this method.
             try
             {
-                InProgress.Add(Video);
+                lock (InProgress)
+                    InProgress.Add(Video);
                 YoutubeAccount Account = Video.Account;
                 if (Video.StatusNotification != null)
                     Video.StatusNotification.IsBusy = true;
@@ -128,8 +131,9 @@ namespace QuaveTix.Core.Main
 
                 // The session request is built by string concatenation. File name and size
                 // describe the external field that is sent later, while title, description and
-                // category are inlined as form fields, and privacy is always public.
-                string header = @"{""protocolVersion"":""0.8"",""createSessionRequest"":{""fields"":[{""external"":{""name"":""file"",""filename"":""" + file.Name + @""",""put"":{},""size"":" + file.Length + @"}},{""inlined"":{""name"":""return_address"",""content"":""www.youtube.com"",""contentType"":""text/plain""}},{""inlined"":{""name"":""user_token"",""content"":""" + UserToken + @""",""contentType"":""text/plain""}},{""inlined"":{""name"":""action_postvideo"",""content"":""1"",""contentType"":""text/plain""}},{""inlined"":{""name"":""upload_feedback"",""content"":""1"",""contentType"":""text/plain""}},{""inlined"":{""name"":""parent_video_id"",""content"":"""",""contentType"":""text/plain""}},{""inlined"":{""name"":""uploader_type"",""content"":""Web_XHR"",""contentType"":""text/plain""}},{""inlined"":{""name"":""frontend_id"",""content"":""web_upload:" + PageId + @"/0"",""contentType"":""text/plain""}}" + json + @",{""inlined"":{""name"":""field_privacy"",""content"":""public"",""contentType"":""text/plain""}},{""inlined"":{""name"":""field_myvideo_title"",""content"":""" + Video.Title + @""",""contentType"":""text/plain""}},{""inlined"":{""name"":""field_myvideo_descr"",""content"":""" + Video.Description + @""",""contentType"":""text/plain""}},{""inlined"":{""name"":""field_myvideo_categories"",""content"":""" + cateogory + @""",""contentType"":""text/plain""}},{""inlined"":{""name"":""allow_public_stats"",""content"":""yes"",""contentType"":""text/plain""}}]}}";
+                // category are inlined as form fields, title and description as escaped JSON
+                // strings, and privacy is always public.
+                string header = @"{""protocolVersion"":""0.8"",""createSessionRequest"":{""fields"":[{""external"":{""name"":""file"",""filename"":""" + file.Name + @""",""put"":{},""size"":" + file.Length + @"}},{""inlined"":{""name"":""return_address"",""content"":""www.youtube.com"",""contentType"":""text/plain""}},{""inlined"":{""name"":""user_token"",""content"":""" + UserToken + @""",""contentType"":""text/plain""}},{""inlined"":{""name"":""action_postvideo"",""content"":""1"",""contentType"":""text/plain""}},{""inlined"":{""name"":""upload_feedback"",""content"":""1"",""contentType"":""text/plain""}},{""inlined"":{""name"":""parent_video_id"",""content"":"""",""contentType"":""text/plain""}},{""inlined"":{""name"":""uploader_type"",""content"":""Web_XHR"",""contentType"":""text/plain""}},{""inlined"":{""name"":""frontend_id"",""content"":""web_upload:" + PageId + @"/0"",""contentType"":""text/plain""}}" + json + @",{""inlined"":{""name"":""field_privacy"",""content"":""public"",""contentType"":""text/plain""}},{""inlined"":{""name"":""field_myvideo_title"",""content"":" + JsonConvert.ToString(Video.Title) + @",""contentType"":""text/plain""}},{""inlined"":{""name"":""field_myvideo_descr"",""content"":" + JsonConvert.ToString(Video.Description) + @",""contentType"":""text/plain""}},{""inlined"":{""name"":""field_myvideo_categories"",""content"":""" + cateogory + @""",""contentType"":""text/plain""}},{""inlined"":{""name"":""allow_public_stats"",""content"":""yes"",""contentType"":""text/plain""}}]}}";
 
                 browser.AdditionalHeaders.Add("X-GUploader-Client-Info", "mechanism=scotty xhr resumable; clientVersion=" + clientVersion);
 
@@ -224,8 +228,9 @@ namespace QuaveTix.Core.Main
                 if (Video.StatusNotification != null)
                     Video.StatusNotification.IsBusy = false;
 
-                if (InProgress.Contains(Video) == true)
-                    InProgress.Remove(Video);
+                lock (InProgress)
+                    if (InProgress.Contains(Video) == true)
+                        InProgress.Remove(Video);
             }
         }
 
@@ -270,20 +275,22 @@ namespace QuaveTix.Core.Main
         }
 
         /// <summary>
-        /// Stops the base processor, then resets the busy flag of the item at the head of
-        /// InProgress. Any exception raised while stopping is ignored.
+        /// Stops the base processor, then resets the busy flag of each item in InProgress and
+        /// removes it. Any exception raised while stopping is ignored.
         /// </summary>
         public void Stop()
         {
             try
             {
                 base.Stop();
-                while (InProgress.Count > 0)
+                lock (InProgress)
                 {
-                    if (InProgress[0].StatusNotification != null)
-                        InProgress[0].StatusNotification.IsBusy = false;
-                    else
+                    while (InProgress.Count > 0)
+                    {
+                        if (InProgress[0].StatusNotification != null)
+                            InProgress[0].StatusNotification.IsBusy = false;
                         InProgress.RemoveAt(0);
+                    }
                 }
             }
             catch
