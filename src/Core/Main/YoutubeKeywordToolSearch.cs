@@ -126,7 +126,7 @@ namespace QuaveTix.Core.Main
                 var k = (JArray)obj["keywords"];
                 var d = (JArray)obj["count"];
                 int idx = 0;
-                foreach (var loki in k)
+                foreach (var jkeyword in k)
                 {
                     try
                     {
@@ -138,7 +138,7 @@ namespace QuaveTix.Core.Main
                         }
 
                         YoutubeKeyword key = new YoutubeKeyword();
-                        key.Name = (string)loki;
+                        key.Name = (string)jkeyword;
                         key.Parent = Keyword;
 
                         // idx is advanced before the null check so positions stay aligned even
