@@ -115,12 +115,12 @@ namespace QuaveTix.Core.Main
 
 
                 //Categories
-                string cateogory = "24";
+                string category = "24";
                 // The category code keeps its default unless a category name is given and its
                 // trimmed form is a key in YoutubeCategories.Categories.
                 if (!string.IsNullOrEmpty(Video.Category))
                     if (YoutubeCategories.Categories.ContainsKey(Video.Category.Trim()) == true)
-                        cateogory = YoutubeCategories.Categories[Video.Category.Trim()];
+                        category = YoutubeCategories.Categories[Video.Category.Trim()];
 
                 FileInfo file = new FileInfo(Video.VideoFile);
                 string json = "";
@@ -133,7 +133,7 @@ namespace QuaveTix.Core.Main
                 // describe the external field that is sent later, while title, description and
                 // category are inlined as form fields, title and description as escaped JSON
                 // strings, and privacy is always public.
-                string header = @"{""protocolVersion"":""0.8"",""createSessionRequest"":{""fields"":[{""external"":{""name"":""file"",""filename"":""" + file.Name + @""",""put"":{},""size"":" + file.Length + @"}},{""inlined"":{""name"":""return_address"",""content"":""www.youtube.com"",""contentType"":""text/plain""}},{""inlined"":{""name"":""user_token"",""content"":""" + UserToken + @""",""contentType"":""text/plain""}},{""inlined"":{""name"":""action_postvideo"",""content"":""1"",""contentType"":""text/plain""}},{""inlined"":{""name"":""upload_feedback"",""content"":""1"",""contentType"":""text/plain""}},{""inlined"":{""name"":""parent_video_id"",""content"":"""",""contentType"":""text/plain""}},{""inlined"":{""name"":""uploader_type"",""content"":""Web_XHR"",""contentType"":""text/plain""}},{""inlined"":{""name"":""frontend_id"",""content"":""web_upload:" + PageId + @"/0"",""contentType"":""text/plain""}}" + json + @",{""inlined"":{""name"":""field_privacy"",""content"":""public"",""contentType"":""text/plain""}},{""inlined"":{""name"":""field_myvideo_title"",""content"":" + JsonConvert.ToString(Video.Title) + @",""contentType"":""text/plain""}},{""inlined"":{""name"":""field_myvideo_descr"",""content"":" + JsonConvert.ToString(Video.Description) + @",""contentType"":""text/plain""}},{""inlined"":{""name"":""field_myvideo_categories"",""content"":""" + cateogory + @""",""contentType"":""text/plain""}},{""inlined"":{""name"":""allow_public_stats"",""content"":""yes"",""contentType"":""text/plain""}}]}}";
+                string header = @"{""protocolVersion"":""0.8"",""createSessionRequest"":{""fields"":[{""external"":{""name"":""file"",""filename"":""" + file.Name + @""",""put"":{},""size"":" + file.Length + @"}},{""inlined"":{""name"":""return_address"",""content"":""www.youtube.com"",""contentType"":""text/plain""}},{""inlined"":{""name"":""user_token"",""content"":""" + UserToken + @""",""contentType"":""text/plain""}},{""inlined"":{""name"":""action_postvideo"",""content"":""1"",""contentType"":""text/plain""}},{""inlined"":{""name"":""upload_feedback"",""content"":""1"",""contentType"":""text/plain""}},{""inlined"":{""name"":""parent_video_id"",""content"":"""",""contentType"":""text/plain""}},{""inlined"":{""name"":""uploader_type"",""content"":""Web_XHR"",""contentType"":""text/plain""}},{""inlined"":{""name"":""frontend_id"",""content"":""web_upload:" + PageId + @"/0"",""contentType"":""text/plain""}}" + json + @",{""inlined"":{""name"":""field_privacy"",""content"":""public"",""contentType"":""text/plain""}},{""inlined"":{""name"":""field_myvideo_title"",""content"":" + JsonConvert.ToString(Video.Title) + @",""contentType"":""text/plain""}},{""inlined"":{""name"":""field_myvideo_descr"",""content"":" + JsonConvert.ToString(Video.Description) + @",""contentType"":""text/plain""}},{""inlined"":{""name"":""field_myvideo_categories"",""content"":""" + category + @""",""contentType"":""text/plain""}},{""inlined"":{""name"":""allow_public_stats"",""content"":""yes"",""contentType"":""text/plain""}}]}}";
 
                 browser.AdditionalHeaders.Add("X-GUploader-Client-Info", "mechanism=scotty xhr resumable; clientVersion=" + clientVersion);
 
@@ -203,11 +203,11 @@ namespace QuaveTix.Core.Main
                 if (PageSource.ToLower().Contains("COMPLETED".ToLower()) == false)
                     throw new Exception("Error in uploading video");
 
-                JObject respose = JObject.Parse(PageSource);
+                JObject uploadResponse = JObject.Parse(PageSource);
                 // A missing level anywhere along this path throws and is caught below. A missing
                 // video_id alone yields null, which leaves VideoUrl unset and shows no success
                 // message.
-                var video_id = (string)respose["sessionStatus"]["additionalInfo"]["uploader_service.GoogleRupioAdditionalInfo"]["completionInfo"]["customerSpecificInfo"]["video_id"];
+                var video_id = (string)uploadResponse["sessionStatus"]["additionalInfo"]["uploader_service.GoogleRupioAdditionalInfo"]["completionInfo"]["customerSpecificInfo"]["video_id"];
 
                 if (video_id != null)
                 {
