@@ -155,7 +155,7 @@ namespace QuaveTix.Core.Main
                 // transfer's cross_domain_url is both the preflight target and the destination of
                 // the file.
                 var upload_id = (string)ress["sessionStatus"]["upload_id"];
-                var putInfo = (JToken)((JArray)ress["sessionStatus"]["externalFieldTransfers"])[0];
+                var putInfo = ((JArray)ress["sessionStatus"]["externalFieldTransfers"])[0];
                 var cross_domain_url = (string)putInfo["putInfo"]["cross_domain_url"];
                 var cross_domain_url2 = (string)putInfo["putInfo"]["url"];
 
@@ -176,7 +176,7 @@ namespace QuaveTix.Core.Main
                 browser.AdditionalHeaders.Add("Access-Control-Request-Method", "POST");
                 browser.AdditionalHeaders.Add("Access-Control-Request-Headers", "content-type," + headerName.ToLower() + ",x-http-method-override");
                 OnNotify(Video, "Initializing Upload (3/3)...");
-                var ress3 = browser.DownloadString(cross_domain_url);
+                browser.DownloadString(cross_domain_url);
 
                 // The preflight headers are cleared and the method reset before the real transfer,
                 // which asks for PUT through X-HTTP-Method-Override.
