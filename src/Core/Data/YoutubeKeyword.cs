@@ -106,12 +106,19 @@ namespace QuaveTix.Core.Data
             set
             {
                 _Name = value;
-                OnPropertyChanged("Name");
-                OnPropertyChanged("Characters");
-                // Words is recounted from the combined Name, so a prefix already set is counted.
-                // Later prefix or suffix changes recount it too.
-                Words = WordCounting.CountWords(Name);
+                OnCombinedNameChanged();
             }
+        }
+
+        /// <summary>
+        /// Called whenever the stored keyword, the prefix or the suffix changes: raises Name and
+        /// Characters, and recounts Words from the combined Name, so a prefix already set is counted.
+        /// </summary>
+        private void OnCombinedNameChanged()
+        {
+            OnPropertyChanged("Name");
+            OnPropertyChanged("Characters");
+            Words = WordCounting.CountWords(Name);
         }
 
         private int _Words;
@@ -173,7 +180,7 @@ namespace QuaveTix.Core.Data
             get
             {
                 // Computed from Name on each read, so it includes the prefix, the suffix and their
-                // joining spaces. The Name, prefix and suffix setters raise its change notification.
+                // joining spaces. OnCombinedNameChanged raises its change notification.
                 return Name.Length;
             }
         }
@@ -184,7 +191,7 @@ namespace QuaveTix.Core.Data
         {
             get { return _AddToEndText; }
             // Raising Name makes bound views re-read the combined text that this value is part of.
-            set { _AddToEndText = value; OnPropertyChanged("AddToEndText"); OnPropertyChanged("Name"); OnPropertyChanged("Characters"); Words = WordCounting.CountWords(Name); }
+            set { _AddToEndText = value; OnPropertyChanged("AddToEndText"); OnCombinedNameChanged(); }
         }
 
 
@@ -193,7 +200,7 @@ namespace QuaveTix.Core.Data
         public string AddToBeginningText
         {
             get { return _AddToBeginningText; }
-            set { _AddToBeginningText = value; OnPropertyChanged("AddToBeginningText"); OnPropertyChanged("Name"); OnPropertyChanged("Characters"); Words = WordCounting.CountWords(Name); }
+            set { _AddToBeginningText = value; OnPropertyChanged("AddToBeginningText"); OnCombinedNameChanged(); }
         }
 
         /// <summary>
